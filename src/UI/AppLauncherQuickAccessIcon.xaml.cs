@@ -1,0 +1,110 @@
+using AppLauncherReferenceDesign;
+using System;
+using System.Diagnostics;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Interop;
+
+namespace AppLauncherHubModule.UI
+{
+    /// <summary>
+    /// Interaction logic for AppLauncherQuickAccessIcon.xaml
+    /// </summary>
+    public partial class AppLauncherQuickAccessIcon : UserControl, IParametersUserControl
+    {
+        /// <summary>
+        /// Tracks which side the toggle is on; every path that changes it first checks it, so
+        /// launch and close each fire only once per change.
+        /// </summary>
+        private bool _hubIsHidden = false;
+
+        public Guid ControlIdentifier { get; set; }
+
+        /// <summary>
+        /// These are plain delegate fields rather than events, and the methods below call them
+        /// without null checks, so all of them must be assigned before the button is used.
+        /// </summary>
+        public EventHandler ShowHub;
+        public EventHandler HideHub;
+        public EventHandler ShowBackground;
+        public EventHandler LaunchApp;
+        public EventHandler CloseApp;
+        public EventHandler FileReceived;
+
+        public AppLauncherQuickAccessIcon()
+        {
+            InitializeComponent();
+
+            AppLauncherHandlerModule.OnAppLaunched += AppLauncherHandlerModule_OnAppLaunched;
+        }
+
+        /// <summary>
+        /// The given processId is not used; the process is found by name instead, and indexing [0]
+        /// throws when none is running.
+        /// </summary>
+        private void AppLauncherHandlerModule_OnAppLaunched(int processId)
+        {
+            Process proc = Process.GetProcessesByName("FFNotes2")[0];
+
+            // Waits on a pool thread so the UI is not blocked; the close then runs off the UI
+            // thread once the app exits.
+            Task.Run(() => proc.WaitForExit())
+                .ContinueWith((t) => InvokeAppClose());
+        }
+
+        #region event invocation methods
+
+        private void ToggleHub_Click(object sender, RoutedEventArgs e)
+        {
+            // Flipped before the calls, so a handler that throws still leaves the new state set.
+            _hubIsHidden = !_hubIsHidden;
+
+            // Background is shown before the hub is hidden so nothing uncovered is shown in
+            // between, and the app starts last.
+            if (_hubIsHidden)
+            {
+                ShowBackground(this, new AppLauncherEventArgs() { ControlIdentifier = this.ControlIdentifier });
+                HideHub(this, new AppLauncherEventArgs() { ControlIdentifier = this.ControlIdentifier });
+                LaunchApp(this, new AppLauncherEventArgs() { ControlIdentifier = this.ControlIdentifier });
+            }
+            else
+            {
+                CloseApp(this, new AppLauncherEventArgs() { ControlIdentifier = this.ControlIdentifier });
+                ShowHub(this, new AppLauncherEventArgs() { ControlIdentifier = this.ControlIdentifier });
+            }
+        }
+
+        /// <summary>
+        /// hides the hub, shows background, hides quick access. triggers the app to launch
+        /// </summary>
+        public void InvokeAppLaunch()
+        {
+            // Does nothing when the hub is already hidden, so a second launch request is ignored.
+            if (!_hubIsHidden)
+            {
+                _hubIsHidden = true;
+                ShowBackground(this, new AppLauncherEventArgs() { ControlIdentifier = this.ControlIdentifier });
+                HideHub(this, new AppLauncherEventArgs() { ControlIdentifier = this.ControlIdentifier });
+                LaunchApp(this, new AppLauncherEventArgs() { ControlIdentifier = this.ControlIdentifier });
+            }
+        }
+
+        /// <summary>
+        /// shows the hub, hides background, shows quick access. triggers the app to close
+        /// </summary>
+        public void InvokeAppClose()
+        {
+            // Does nothing when the hub is already shown, so an exit after a manual toggle does
+            // not close twice.
+            if (_hubIsHidden)
+            {
+                _hubIsHidden = false;
+                CloseApp(this, new AppLauncherEventArgs() { ControlIdentifier = this.ControlIdentifier });
+                ShowHub(this, new AppLauncherEventArgs() { ControlIdentifier = this.ControlIdentifier });
+            }
+        }
+
+        #endregion event invocation methods
+    }
+}
