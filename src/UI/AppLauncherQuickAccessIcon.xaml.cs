@@ -1,4 +1,3 @@
-using AppLauncherReferenceDesign;
 using System;
 using System.Diagnostics;
 using System.Threading.Tasks;

@@ -1,0 +1,10 @@
+namespace AppLauncherHubModule.Models
+{
+    /// <summary>
+    /// Data types of the messages that the client page sends; IncomingMessage acts only on these.
+    /// </summary>
+    public enum MessageType
+    {
+        TeldetoResponse
+    }
+}
