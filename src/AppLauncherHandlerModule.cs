@@ -449,9 +449,9 @@ namespace AppLauncherHubModule
         {
             try
             {
-                // Only views of type Icons owned by this module are released, while the icons were
-                // allocated as Indicator views. The dictionary argument is not used.
-                var displayViews = RuntimeContext.DisplayManager.GetAllDisplayViews(HubDisplayViewType.Icons);
+                // Every Indicator view owned by this module is released, as the icons were
+                // allocated. The dictionary argument is not used.
+                var displayViews = RuntimeContext.DisplayManager.GetAllDisplayViews(HubDisplayViewType.Indicator);
 
                 foreach (var view in displayViews)
                 {
@@ -513,6 +513,7 @@ namespace AppLauncherHubModule
             RuntimeContext.LogManager.LogMessage(ModuleInfo.Id, LogLevel.Fine,
                 ModuleInfo.Name,
                 "AppLauncherHubModule.UnLoad");
+            DeAllocateUserControl(_dictionaryQuickAccessIcon, EventArgs.Empty);
         }
 
         public override void SessionKeyChanged(KeyValuePair sessionKey)

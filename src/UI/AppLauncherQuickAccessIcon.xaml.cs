@@ -1,9 +1,11 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
+using AppLauncherHubModule.Models;
 
 namespace AppLauncherHubModule.UI
 {
@@ -71,6 +73,19 @@ namespace AppLauncherHubModule.UI
             {
                 CloseApp(this, new AppLauncherEventArgs() { ControlIdentifier = this.ControlIdentifier });
                 ShowHub(this, new AppLauncherEventArgs() { ControlIdentifier = this.ControlIdentifier });
+            }
+        }
+
+        /// <summary>
+        /// Hands each file dropped on the button on to the clients, with its name and text.
+        /// </summary>
+        private void File_Drop(object sender, DragEventArgs e)
+        {
+            var paths = e.Data.GetData(DataFormats.FileDrop) as string[] ?? new string[0];
+            foreach (var path in paths)
+            {
+                var file = new TeldetoFile { Name = Path.GetFileName(path), Content = File.ReadAllText(path) };
+                FileReceived(this, new TeldetoFileReceivedEventArgs() { ControlIdentifier = this.ControlIdentifier, File = file });
             }
         }
 
