@@ -41,11 +41,11 @@ namespace AppLauncherReferenceDesign.Tests
         }
 
         [Fact]
-        public async Task LoggerStartsAFreshFileAndAppendsOneDatedLinePerMessage()
+        public async Task LoggerCreatesItsDirectoryStartsAFreshFileAndAppendsOneDatedLinePerMessage()
         {
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "test.log");
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllText(path, "older run" + Environment.NewLine);
+            // The first logger creates the missing directory; the second starts over.
+            await new Logger(path).WriteToLogAsync("older run");
 
             var logger = new Logger(path);
             Assert.False(File.Exists(path));
