@@ -353,8 +353,9 @@ namespace AppLauncherHubModule
                 // path is needed.
                 var startInfo = new ProcessStartInfo { UseShellExecute = true, FileName = "teldeto.whiteboard:dashboard=unite" };
                 var p = Process.Start(startInfo);
-                // The event argument is always 0, not the id of the started process.
-                OnAppLaunched?.Invoke(0);
+                // The event argument is the id of the started process, or 0 when the shell
+                // started none.
+                OnAppLaunched?.Invoke(p?.Id ?? 0);
                 // Running state is reported to clients as soon as Process.Start returns, without
                 // waiting for the application to be up.
                 NotifyAppLaunched();

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -41,12 +42,17 @@ namespace AppLauncherHubModule.UI
         }
 
         /// <summary>
-        /// The given processId is not used; the process is found by name instead, and indexing [0]
-        /// throws when none is running.
+        /// Watches the started process by its id; when the shell started none, or it has already
+        /// exited, the app is found by name instead, and nothing is watched when none is running.
         /// </summary>
         private void AppLauncherHandlerModule_OnAppLaunched(int processId)
         {
-            Process proc = Process.GetProcessesByName("FFNotes2")[0];
+            Process proc = Process.GetProcesses().FirstOrDefault(p => processId != 0 && p.Id == processId)
+                ?? Process.GetProcessesByName("FFNotes2").FirstOrDefault();
+            if (proc == null)
+            {
+                return;
+            }
 
             // Waits on a pool thread so the UI is not blocked; the close then runs off the UI
             // thread once the app exits.
