@@ -378,12 +378,27 @@ namespace AppLauncherHubModule
 
             foreach (var process in processNames)
             {
-                var p = Process.GetProcessesByName(process).FirstOrDefault(pr => pr.Id != 0);
-                // Processes that are missing or already exited are skipped. Kill can still throw
-                // if a process exits in between, and nothing here catches it.
-                if (p != null && !p.HasExited)
+                var found = Process.GetProcessesByName(process);
+                var p = found.FirstOrDefault(pr => pr.Id != 0);
+                // Processes that are missing or already exited are skipped. A failed state query
+                // or Kill is logged, and the other names are still stopped.
+                try
                 {
-                    p.Kill();
+                    if (p != null && !p.HasExited)
+                    {
+                        p.Kill();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    RuntimeContext.LogManager.LogException(ModuleInfo.Id, ModuleInfo.Name, "Exception in OnCloseApp: ", ex);
+                }
+                finally
+                {
+                    foreach (var pr in found)
+                    {
+                        pr.Dispose();
+                    }
                 }
             }
             // Clients are always told the app has stopped, even if no process was found.
