@@ -54,10 +54,10 @@ namespace AppLauncherHubModule.UI
                 return;
             }
 
-            // Waits on a pool thread so the UI is not blocked; the close then runs off the UI
-            // thread once the app exits.
+            // Waits on a pool thread so the UI is not blocked; once the app exits, the close runs
+            // on the UI thread, where the toggle's clicks change the same state.
             Task.Run(() => proc.WaitForExit())
-                .ContinueWith((t) => InvokeAppClose());
+                .ContinueWith((t) => Dispatcher.Invoke(InvokeAppClose));
         }
 
         #region event invocation methods
