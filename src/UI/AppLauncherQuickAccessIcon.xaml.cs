@@ -83,12 +83,13 @@ namespace AppLauncherHubModule.UI
         }
 
         /// <summary>
-        /// Hands each file dropped on the button on to the clients, with its name and text.
+        /// Hands each file dropped on the button on to the clients, with its name and text; a
+        /// dropped folder is passed over.
         /// </summary>
         private void File_Drop(object sender, DragEventArgs e)
         {
             var paths = e.Data.GetData(DataFormats.FileDrop) as string[] ?? new string[0];
-            foreach (var path in paths)
+            foreach (var path in paths.Where(File.Exists))
             {
                 var file = new TeldetoFile { Name = Path.GetFileName(path), Content = File.ReadAllText(path) };
                 FileReceived(this, new TeldetoFileReceivedEventArgs() { ControlIdentifier = this.ControlIdentifier, File = file });
