@@ -299,7 +299,7 @@ namespace AppLauncherHubModule
             // The indexer throws KeyNotFoundException if the allocation callback has not yet
             // stored this icon's view. Nothing catches it here.
             var displayView = parameters != null
-                ? _dictionaryQuickAccessIcon[((IParametersUserControl)sender).ControlIdentifier]
+                ? _dictionaryQuickAccessIcon[parameters.ControlIdentifier]
                 : null;
             if (displayView != null)
             {
@@ -318,7 +318,7 @@ namespace AppLauncherHubModule
             var parameters = sender as IParametersUserControl;
 
             var displayView = parameters != null
-                ? _dictionaryQuickAccessIcon[((IParametersUserControl)sender).ControlIdentifier]
+                ? _dictionaryQuickAccessIcon[parameters.ControlIdentifier]
                 : null;
             if (displayView != null)
             {
@@ -337,7 +337,7 @@ namespace AppLauncherHubModule
             var parameters = sender as IParametersUserControl;
 
             var displayView = parameters != null
-                ? _dictionaryQuickAccessIcon[((IParametersUserControl)sender).ControlIdentifier]
+                ? _dictionaryQuickAccessIcon[parameters.ControlIdentifier]
                 : null;
             if (displayView != null)
             {
