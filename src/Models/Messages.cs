@@ -37,8 +37,7 @@ namespace AppLauncherHubModule.Models
 
         public override string PrintObject()
         {
-            var returnStr = GetType().Name ?? "";
-            return returnStr;
+            return GetType().Name ?? "";
         }
     }
 
@@ -71,8 +70,7 @@ namespace AppLauncherHubModule.Models
 
         public override string PrintObject()
         {
-            var returnStr = GetType().Name ?? "";
-            return returnStr;
+            return GetType().Name ?? "";
         }
     }
 
@@ -102,8 +100,7 @@ namespace AppLauncherHubModule.Models
 
         public override string PrintObject()
         {
-            var returnStr = GetType().Name ?? "";
-            return returnStr;
+            return GetType().Name ?? "";
         }
     }
 
@@ -137,8 +134,7 @@ namespace AppLauncherHubModule.Models
 
         public override string PrintObject()
         {
-            var returnStr = GetType().Name ?? "";
-            return returnStr;
+            return GetType().Name ?? "";
         }
     }
 }
