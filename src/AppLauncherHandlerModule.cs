@@ -84,7 +84,7 @@ namespace AppLauncherHubModule
                 var jqueryJS = await GetFileContentAsStringAsync("AppLauncherHubModule.ClientUI.Source.js.jquery-3-3-1.min.js");
                 // The AppName setting is read by key from this module's own id; without it the
                 // label falls back to "Teldeto".
-                var appNameSetting = RuntimeContext.ConfigurationManager.GetModuleProperties(Guid.Parse("cb7501e7-c84c-4ce8-97c7-b5f2296abcef")).FirstOrDefault(p => p.Property.Key.Equals("AppName"));
+                var appNameSetting = RuntimeContext.ConfigurationManager.GetModuleProperties(Guid.Parse(ModuleConstants.ModuleId)).FirstOrDefault(p => p.Property.Key.Equals("AppName"));
                 string appName = appNameSetting == null ? "Teldeto" : appNameSetting.Property.Value.Trim();
                 string html = await GetFileContentAsStringAsync(@"AppLauncherHubModule.ClientUI.Source.HtmlContent.html");
                 // Each placeholder in the embedded page is replaced with a resource body or a
@@ -170,9 +170,9 @@ namespace AppLauncherHubModule
                 Description = new MultiLanguageString(_moduleInfo.Name),
                 Files = new ManifestOsSet(),
                 Installers = new Collection<ManifestInstaller>(),
-                MinimumUniteVersion = Version.Parse("4.0.0.0"),
-                ModuleId = Guid.Parse("cb7501e7-c84c-4ce8-97c7-b5f2296abcef"),
-                ModuleVersion = Version.Parse("4.0.0.0"),
+                MinimumUniteVersion = Version.Parse(ModuleConstants.ManifestMinimumUniteVersion),
+                ModuleId = Guid.Parse(ModuleConstants.ModuleId),
+                ModuleVersion = Version.Parse(ModuleVersions.Version),
                 Name = new MultiLanguageString(_moduleInfo.Name),
                 Settings = new Collection<ConfigurationSetting>()
             };
@@ -187,7 +187,7 @@ namespace AppLauncherHubModule
             {
                 Description = "Intel Unite® Teldeto Plugin",
                 Copyright = "Contoso Corporation 2017",
-                Id = Guid.Parse("cb7501e7-c84c-4ce8-97c7-b5f2296abcef"),
+                Id = Guid.Parse(ModuleConstants.ModuleId),
                 Name = "Teldeto Plugin",
                 SupportedPlatforms = ModuleSupportedPlatform.Ultrabook | ModuleSupportedPlatform.RemoteWindows | ModuleSupportedPlatform.AllInOne
             };
@@ -601,7 +601,7 @@ namespace AppLauncherHubModule
                     // as a 15-unit toast, before the command is matched.
                     this.RuntimeContext.MessageSender.TrySendMessage(teldetoMessage.ToMessage());
                     RuntimeContext.DisplayManager.TryShowToastMessage(messageText, 15);
-                    var appNameSetting = RuntimeContext.ConfigurationManager.GetModuleProperties(Guid.Parse("cb7501e7-c84c-4ce8-97c7-b5f2296abcef")).FirstOrDefault(p => p.Property.Key.Equals("AppName"));
+                    var appNameSetting = RuntimeContext.ConfigurationManager.GetModuleProperties(Guid.Parse(ModuleConstants.ModuleId)).FirstOrDefault(p => p.Property.Key.Equals("AppName"));
                     // Must resolve the same way as in ReadHtmlContentAsync, or the button labels
                     // will not match the commands.
                     string appName = appNameSetting == null ? "Teldeto" : appNameSetting.Property.Value.Trim();
