@@ -134,11 +134,11 @@ namespace AppLauncherHubModule
                     try
                     {
                         Assembly assembly = Assembly.GetExecutingAssembly();                        
-                        using (var str = assembly.GetManifestResourceStream(resource))
+                        using (var resourceStream = assembly.GetManifestResourceStream(resource))
                         {
-                            if (str != null)
+                            if (resourceStream != null)
                             {
-                                await str.CopyToAsync(stream);
+                                await resourceStream.CopyToAsync(stream);
                             }
                             else
                             {
@@ -230,7 +230,7 @@ namespace AppLauncherHubModule
                 };
                 try
                 {
-                    AllocatedControl(_quickAccessControlIcon, hubAllocationInfo, AllocateCallBackQuickAccessIcon);
+                    AllocateControl(_quickAccessControlIcon, hubAllocationInfo, AllocateCallBackQuickAccessIcon);
                 }
                 catch (Exception ex)
                 {
@@ -240,7 +240,7 @@ namespace AppLauncherHubModule
             }
         }
 
-        private void AllocatedControl(FrameworkElement userControl, HubAllocationInfo allInfo, Action<HubAllocationResult> callBack)
+        private void AllocateControl(FrameworkElement userControl, HubAllocationInfo allocationInfo, Action<HubAllocationResult> callBack)
         {
             RuntimeContext.LogManager.LogMessage(ModuleInfo.Id, LogLevel.Finest,
                     ModuleInfo.Name,
@@ -249,7 +249,7 @@ namespace AppLauncherHubModule
             var handle = CreateContract(userControl);
             // Allocation completes asynchronously. The view is recorded only when the callback
             // runs, so icon events before then find no entry.
-            RuntimeContext.DisplayManager.AllocateUiInHubDisplayAsync(handle, allInfo, callBack, null, false, false);
+            RuntimeContext.DisplayManager.AllocateUiInHubDisplayAsync(handle, allocationInfo, callBack, null, false, false);
         }
 
         private void AllocateUserControl(Dictionary<Guid, DisplayView> dictionary, HubAllocationResult hubAllocationResult)
@@ -376,9 +376,9 @@ namespace AppLauncherHubModule
             var processes = "tsx_sessionmanager,tsx_system,tsx_winslave";
             var processNames = processes.Split(',').Select(s => s.Trim()).ToArray();
 
-            foreach (var process in processNames)
+            foreach (var processName in processNames)
             {
-                var found = Process.GetProcessesByName(process);
+                var found = Process.GetProcessesByName(processName);
                 var p = found.FirstOrDefault(pr => pr.Id != 0);
                 // Processes that are missing or already exited are skipped. A failed state query
                 // or Kill is logged, and the other names are still stopped.
